@@ -11,6 +11,8 @@ using Android.Content;
 
 using Java.IO;
 
+using VelnoTor;
+
 
 namespace CustomControls.AldevanActivity
 {
@@ -33,12 +35,12 @@ namespace CustomControls.AldevanActivity
             base.OnCreate(savedInstanceState);
             RequestWindowFeature(WindowFeatures.NoTitle);
 
-            SetContentView(Resource.Layout.activity_AldevanImageZoom);
+            SetContentView(Resource.Layout.aldevan_image_zoom_activity);
 
-            Zoom_NIZF = (AldevanFragments.AldevanImageZoomFragment)FragmentManager.FindFragmentById(Resource.Id.fragment_Aldevan_ImageZoom);
+            Zoom_NIZF = (AldevanFragments.AldevanImageZoomFragment)FragmentManager.FindFragmentById(Resource.Id.NIZA_Zoom_NIZF);
             Zoom_NIZF.ViewDone += Zoom_NIZF_ViewDone;
 
-            Back_IB = (ImageButton)FindViewById(Resource.Id.back_IB);
+            Back_IB = (ImageButton)FindViewById(Resource.Id.NIZA_Back_IB);
             Back_IB.Click += Back_IB_Click;
 
 

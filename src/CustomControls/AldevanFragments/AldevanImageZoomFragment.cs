@@ -12,6 +12,8 @@ using CustomControls;
 using CustomControls.AldevanControls;
 using CustomControls.AldevanLib;
 
+using VelnoTor;
+
 namespace CustomControls.AldevanFragments
 {
     /// <summary>
@@ -159,17 +161,17 @@ namespace CustomControls.AldevanFragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            return inflater.Inflate(Resource.Layout.fragment_AldevanImageZoom, container, false);
+            return inflater.Inflate(Resource.Layout.aldevan_image_zoom_fragment, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            Image_IV = (ImageView)view.FindViewById(Resource.Id.image_IV);
-            Horizontal_SV = (HorizontalScrollView)view.FindViewById(Resource.Id.horizontal_SV);
-            Vertical_SV = (ScrollView)view.FindViewById(Resource.Id.vertical_SV);
-            Container_RL = (AldevanInterceptingRelativeLayout)view.FindViewById(Resource.Id.container_RL);
+            Image_IV = (ImageView)view.FindViewById(Resource.Id.NIZF_Image_IV);
+            Horizontal_SV = (HorizontalScrollView)view.FindViewById(Resource.Id.NIZF_Horizontal_SV);
+            Vertical_SV = (ScrollView)view.FindViewById(Resource.Id.NIZF_Vertical_SV);
+            Container_RL = (AldevanInterceptingRelativeLayout)view.FindViewById(Resource.Id.NIZF_Container_RL);
 
             // The container intercepts all touches, so this handler receives both drag and pinch
             // events.
