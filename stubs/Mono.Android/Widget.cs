@@ -58,7 +58,11 @@ namespace Android.Widget
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context, IAttributeSet attrs = null, int defStyle = 0) : base(context, attrs)
+        public RelativeLayout(Context context, IAttributeSet attrs = null) : base(context, attrs)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs)
         {
         }
 
