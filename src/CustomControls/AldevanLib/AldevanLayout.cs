@@ -84,11 +84,8 @@ namespace CustomControls.AldevanLib
 			clickDrawable.SetCornerRadius (cornerRadius);
 			clickDrawable.SetStroke (borderWidth, border);
 
-			// A StateListDrawable uses the first state that matches, and the empty state set
-			// matches every state, so the pressed drawable added after it is never chosen. The
-			// order must be reversed for the click color to show.
-			stateListDrawable.AddState (new int[]{  }, fillDrawable);
 			stateListDrawable.AddState (new int[]{ Android.Resource.Attribute.StatePressed }, clickDrawable);
+			stateListDrawable.AddState (new int[]{  }, fillDrawable);
 
 			return stateListDrawable;
 		}
