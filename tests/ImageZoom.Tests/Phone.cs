@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 using Android.App;
 using Android.Content;
 using Android.Graphics;
+using Android.Views;
 
 using CustomControls.AldevanFragments;
 using VelnoTor;
@@ -33,6 +36,15 @@ namespace ImageZoom.Tests
         public static Android.Net.Uri FileUri(string path)
         {
             return Android.Net.Uri.FromFile(new Java.IO.File(path));
+        }
+
+        /// <summary>
+        /// The views of that type in the tree, in order.
+        /// </summary>
+        public static List<T> Views<T>(View view) where T : View
+        {
+            IEnumerable<View> children = view is ViewGroup group ? Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt) : Enumerable.Empty<View>();
+            return children.SelectMany(Views<T>).Prepend(view as T).Where(v => v != null).ToList();
         }
 
         /// <summary>
