@@ -16,7 +16,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1
     }
 
@@ -217,11 +216,11 @@ namespace Android.App
     {
         private static readonly List<Activity> Stack = new List<Activity>();
         private static Action<Result, Intent> waiting;
+        private static Assembly App;
 
         public static int Width { get; set; } = 1080;
         public static int Height { get; set; } = 1920;
         public static string Root { get; set; } = Directory.CreateTempSubdirectory("device-").FullName;
-        public static Assembly App { get; private set; }
         public static Activity Top => Stack.LastOrDefault();
         public static Intent Outside { get; private set; }
         public static Dialog Dialog { get; internal set; }

@@ -19,13 +19,11 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        CenterHorizontal = 1,
         Left = 3,
         Right = 5,
         CenterVertical = 16,
         Center = 17,
-        Top = 48,
-        Bottom = 80
+        Top = 48
     }
 
     public enum WindowFeatures
@@ -50,7 +48,6 @@ namespace Android.Views
     {
         private PointF[] pointers;
 
-        public long DownTime { get; private set; }
         public long EventTime { get; private set; }
         public MotionEventActions Action { get; private set; }
         public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
@@ -61,7 +58,7 @@ namespace Android.Views
 
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, params PointF[] pointers)
         {
-            return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, pointers = pointers };
+            return new MotionEvent { EventTime = eventTime, Action = action, pointers = pointers };
         }
 
         public float GetX(int pointerIndex = 0)
@@ -295,7 +292,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)

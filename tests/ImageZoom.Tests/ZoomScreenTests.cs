@@ -111,28 +111,16 @@ namespace ImageZoom.Tests
         }
 
         [Theory]
-        [InlineData(100, 10)]
-        [InlineData(0.001f, 0.1f)]
-        public void APinchKeepsTheScaleFactorWithinItsRange(float pinch, float scaleFactor)
+        [InlineData(100, 960, 10, 100)]
+        [InlineData(0.001f, 100, 0.1f, 0)]
+        public void APinchKeepsTheScaleFactorInRangeAndAnchorsOnThePixelUnderItsFocusOrTheNearestEdge(float pinch, float focusY, float scaleFactor, float pixelY)
         {
             Device.Launch(Phone.App);
             AldevanImageZoomFragment zoom = Phone.View(Phone.Picture(400, 200));
 
-            Program.Pinch(zoom.Container_RL, pinch, 540, 960);
+            Program.Pinch(zoom.Container_RL, pinch, 540, focusY);
 
             Assert.Equal(scaleFactor, zoom.ScaleFactor, 5);
-        }
-
-        [Theory]
-        [InlineData(960, 100)]
-        [InlineData(100, 0)]
-        public void APinchAnchorsOnTheBitmapPixelUnderItsFocusOrTheNearestEdge(float focusY, float pixelY)
-        {
-            Device.Launch(Phone.App);
-            AldevanImageZoomFragment zoom = Phone.View(Phone.Picture(400, 200));
-
-            Program.Pinch(zoom.Container_RL, 2, 540, focusY);
-
             Assert.Equal(200, zoom.FocusPixelOnOriginalBitmap.X, 3);
             Assert.Equal(pixelY, zoom.FocusPixelOnOriginalBitmap.Y, 3);
         }
