@@ -176,7 +176,7 @@ namespace Android.App
             Device.Dialog = this;
         }
 
-        public void Hide()
+        public void Dismiss()
         {
             IsShowing = false;
         }

@@ -52,18 +52,21 @@ namespace ImageZoom.Tests
         }
 
         [Fact]
-        public void OkWithAnEmptyWidthThrowsAndHandsOnNothing()
+        public void OkWithAnEmptyWidthKeepsTheDialogOpenAndHandsOnNothing()
         {
             bool handed = false;
             AldevanBitmap.ShowImageScaleDialog(Device.Launch(Phone.App), null, (sender, result) => handed = true);
 
-            Assert.Throws<FormatException>(() => Device.Tap(Phone.Views<Button>(Device.Dialog.Window.DecorView).Single(b => b.Text == "Ok")));
+            Device.Tap(Phone.Views<Button>(Device.Dialog.Window.DecorView).Single(b => b.Text == "Ok"));
+
+            Assert.True(Device.Dialog.IsShowing);
             Assert.False(handed);
         }
 
         [Theory]
         [InlineData("saved.png", 0x89)]
         [InlineData("saved.jpg", 0xFF)]
+        [InlineData("saved.JPG", 0xFF)]
         public void SaveBitmapToFileWritesThePictureInTheFormatOfItsExtension(string name, byte firstByte)
         {
             Java.IO.File file = new Java.IO.File(Device.Root, name);
@@ -75,10 +78,12 @@ namespace ImageZoom.Tests
             Assert.Equal((30, 20), (saved.Width, saved.Height));
         }
 
-        [Fact]
-        public void SaveBitmapToFileInAMissingFolderIsFalse()
+        [Theory]
+        [InlineData("missing/saved.png")]
+        [InlineData("saved.gif")]
+        public void SaveBitmapToFileInAMissingFolderOrWithAnotherExtensionIsFalse(string name)
         {
-            Java.IO.File file = new Java.IO.File(Device.Root, "missing/saved.png");
+            Java.IO.File file = new Java.IO.File(Device.Root, name);
 
             Assert.False(AldevanBitmap.SaveBitmapToFile(file, Bitmap.CreateBitmap(30, 20, Bitmap.Config.Argb8888)));
         }

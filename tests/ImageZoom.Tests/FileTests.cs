@@ -56,7 +56,7 @@ namespace ImageZoom.Tests
                 stream.WriteByte((byte)'!');
 
             Assert.Equal("data!\n", AldevanFile.GetTextFromFile(copy));
-            Assert.Equal(".png", AldevanFile.GetFileExtension("a.b.png"));
+            Assert.Equal((".png", ""), (AldevanFile.GetFileExtension("a.b.png"), AldevanFile.GetFileExtension("README")));
             AldevanFile.DeleteFileInFolder(temp, "b.txt");
             Assert.False(copy.Exists());
             Assert.Empty(AldevanFile.RecreateTempFolder(activity, "Work").ListFiles());
@@ -93,6 +93,9 @@ namespace ImageZoom.Tests
             Assert.Equal(path, AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.providers.media.documents/document/image%3A" + media)));
             Assert.Equal(path, AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.providers.downloads.documents/document/" + download)));
             Assert.Equal(Device.Root + "/Pictures/a.png", AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.externalstorage.documents/document/primary%3APictures%2Fa.png")));
+            Assert.Equal(path, AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.providers.downloads.documents/document/raw%3A" + System.Uri.EscapeDataString(path))));
+            Assert.Null(AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.providers.downloads.documents/document/msf%3A" + download)));
+            Assert.Null(AldevanFile.GetFilePathFromURI(activity, Android.Net.Uri.Parse("content://com.android.providers.media.documents/document/document%3A" + media)));
         }
 
         [Fact]

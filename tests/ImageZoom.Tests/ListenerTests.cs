@@ -21,18 +21,21 @@ namespace ImageZoom.Tests
             View view = new View(activity);
             view.SetOnTouchListener(new MovableUITouchListener(activity, scaleParent));
 
-            // Two fingers 200 apart come to 100 apart: ScaleFactor 0.5, so 1 / (1 - 0.5) to 1 / (2 * 0.5).
+            // Two fingers 200 apart come to 100 apart: ScaleFactor 0.5, so from 1 to 0.5; then back to 200 apart: from 0.5 to 1.
             Device.Touch(view, MotionEvent.Obtain(0, 0, MotionEventActions.Down, new PointF(0, 50)));
             Device.Touch(view, MotionEvent.Obtain(0, 1, MotionEventActions.PointerDown | (MotionEventActions)(1 << 8), new PointF(0, 50), new PointF(200, 50)));
             Device.Touch(view, MotionEvent.Obtain(0, 2, MotionEventActions.Move, new PointF(50, 50), new PointF(150, 50)));
 
             ScaleAnimation animation = Assert.IsType<ScaleAnimation>(scaleParent.Animation);
-            Assert.Equal((2f, 1f, 2f, 1f, 100f, 50f), (animation.FromX, animation.ToX, animation.FromY, animation.ToY, animation.PivotX, animation.PivotY));
+            Assert.Equal((1f, 0.5f, 1f, 0.5f, 100f, 50f), (animation.FromX, animation.ToX, animation.FromY, animation.ToY, animation.PivotX, animation.PivotY));
             Assert.Equal((0L, true), (animation.Duration, animation.FillAfter));
+            Device.Touch(view, MotionEvent.Obtain(0, 3, MotionEventActions.Move, new PointF(0, 50), new PointF(200, 50)));
+            animation = (ScaleAnimation)scaleParent.Animation;
+            Assert.Equal((0.5f, 1f, 0.5f, 1f), (animation.FromX, animation.ToX, animation.FromY, animation.ToY));
         }
 
         [Fact]
-        public void ADragMovesAViewByItsMarginsAndOnlyAStillPressIsAClick()
+        public void ADragMovesAViewByItsMarginsAndOnlyAPressThatHardlyMovesIsAClick()
         {
             Activity activity = Device.Launch(Phone.App);
             RelativeLayout parent = new RelativeLayout(activity);
@@ -48,7 +51,7 @@ namespace ImageZoom.Tests
 
             Assert.Equal((40, 60, 0, 0), (margins.LeftMargin, margins.TopMargin, margins.RightMargin, margins.BottomMargin));
             Assert.Equal(0, clicks);
-            Program.Drag(view, 0, 0);
+            Program.Drag(view, 3, -2);
             Assert.Equal(1, clicks);
         }
 

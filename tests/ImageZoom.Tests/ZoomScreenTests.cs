@@ -91,6 +91,19 @@ namespace ImageZoom.Tests
         }
 
         [Fact]
+        public void AViewIntentWhosePictureResolvesToNoFileOpensAnEmptyZoomScreenThatAPinchLeavesAlone()
+        {
+            Device.Launch(Phone.App);
+
+            Device.Start(new Intent(Intent.ActionView).SetDataAndType(Android.Net.Uri.Parse("content://com.android.externalstorage.documents/document/1234-ABCD%3Aa.png"), "image/png"));
+            Program.Pinch(Phone.Zoom.Container_RL, 2, 540, 960);
+
+            Assert.IsType<AldevanImageZoomActivity>(Device.Top);
+            Assert.Null(Phone.Zoom.CurrentBitmap);
+            Assert.Equal(1f, Phone.Zoom.ScaleFactor);
+        }
+
+        [Fact]
         public void APinchScalesByItsRatioAroundItsFocusAndADragScrollsWithinTheContent()
         {
             Device.Launch(Phone.App);

@@ -61,11 +61,10 @@ namespace CustomControls.AldevanActivity
 				{
 					if (Intent.Action == "android.intent.action.VIEW")
 					{
-						// If no file can be resolved this may be null, and reading AbsolutePath
-						// would then throw.
+						// If no file can be resolved this is null, and the screen opens empty.
 						File file = AldevanLib.AldevanFile.GetFileFromIntent(this, Intent);
 
-						Bitmap mBitmap = BitmapFactory.DecodeFile(file.AbsolutePath);
+						Bitmap mBitmap = (file != null) ? BitmapFactory.DecodeFile(file.AbsolutePath) : null;
 						if (mBitmap != null)
 						{
 							Zoom_NIZF.SetBitmap(mBitmap);

@@ -315,6 +315,10 @@ namespace CustomControls.AldevanFragments
 
             public bool OnScaleBegin(ScaleGestureDetector detector)
             {
+                // With no bitmap there is nothing to scale, and false makes the detector skip this
+                // pinch.
+                if (Owner.CurrentBitmap == null)
+                    return false;
                 Owner.ScalingActive = true;
                 // Stores the bitmap pixel under the fingers when the pinch begins, and
                 // ChangeImageViewSize uses it to anchor every later step.

@@ -162,9 +162,6 @@ namespace CustomControls.AldevanLib
 
 			Android.App.AlertDialog dialog = alert.Create ();
 			dialog.Show ();
-			// The default is checked before the CheckedChange handler is attached, so the position
-			// boxes are not disabled by this call.
-			RG.Check (fitToSize_rb.Id);  // first one selected by default
 			RG.CheckedChange += (s, e) => 
 			{
 				if( e.CheckedId == placeInCanvas_rb.Id )
@@ -174,6 +171,9 @@ namespace CustomControls.AldevanLib
 					foreach( CheckBox cb in positionCBs )
 						cb.Enabled = false;
 			};
+			// The default is checked after the CheckedChange handler is attached, so the position
+			// boxes start disabled as Fit to size asks.
+			RG.Check (fitToSize_rb.Id);  // first one selected by default
 			if( options != null )
 			{
 				// The handler is called directly with a made-up event so the chosen position ends
@@ -184,8 +184,8 @@ namespace CustomControls.AldevanLib
 				width_ET.Text = options.Width.ToString ();
 				if( options.Mode != null )
 				{
-					// Checking placeInCanvas here makes the handler enable the boxes; FitToSize
-					// needs the explicit disable below.
+					// Checking placeInCanvas here makes the handler enable the boxes; FitToSize is
+					// already checked, and the boxes stay disabled.
 					RG.Check( (options.Mode == ImageScaleOptions.ScaleMode.FitToSize)? fitToSize_rb.Id: placeInCanvas_rb.Id );
 					if( options.Mode == ImageScaleOptions.ScaleMode.FitToSize )
 						foreach( CheckBox cb in positionCBs )
@@ -198,10 +198,10 @@ namespace CustomControls.AldevanLib
 			ok_B.Click += (o, a) => 
 			{
 				ImageScaleOptions result = new ImageScaleOptions();
-				// int.Parse throws on an empty or too large field, so Ok only works when both
-				// numbers are filled in.
-				result.Width = int.Parse (width_ET.Text);
-				result.Height = int.Parse (height_ET.Text);
+				// An empty or too large field is no number, so Ok does nothing and the dialog stays
+				// open until both numbers are filled in.
+				if( !int.TryParse (width_ET.Text, out result.Width) || !int.TryParse (height_ET.Text, out result.Height) )
+					return;
 				result.Mode = (fitToSize_rb.Checked)? ImageScaleOptions.ScaleMode.FitToSize : ImageScaleOptions.ScaleMode.PlaceInCanvas;
 				// The first checked box gives the position; if no box is checked, Postion stays
 				// null.
@@ -211,23 +211,23 @@ namespace CustomControls.AldevanLib
 						result.Postion = (ImageScaleOptions.PositionInCanvas) i;
 						break;
 					}
-				dialog.Hide ();
+				dialog.Dismiss ();
 				if (handler != null)
 					handler (dialog, result);
 			};
 		}
 
 		/// <summary>
-		/// Writes the bitmap at quality 100, in the format given by the file extension. The match
-		/// is case sensitive, so ".PNG" writes nothing but still returns true. Returns false only
-		/// when an exception was thrown and logged.
+		/// Writes the bitmap at quality 100, in the format given by the file extension in any case.
+		/// Returns false when the extension is neither png nor jpg/jpeg, or when an exception was
+		/// thrown and logged.
 		/// </summary>
 		public static bool SaveBitmapToFile (Java.IO.File file, Bitmap bitmap)
 		{
 			System.IO.Stream stream = null;
 			try
 			{
-				string ext = AldevanFile.GetFileExtension (file.AbsolutePath);
+				string ext = AldevanFile.GetFileExtension (file.AbsolutePath).ToLower ();
 				if (file.Exists ())
 					file.Delete ();
 				
@@ -238,6 +238,8 @@ namespace CustomControls.AldevanLib
 					bitmap.Compress (Bitmap.CompressFormat.Png, 100, stream);
 				else if( ext == ".jpg" || ext == ".jpeg" )
 					bitmap.Compress (Bitmap.CompressFormat.Jpeg, 100, stream);
+				else
+					return false;
 
 				return true;
 			}

@@ -239,8 +239,9 @@ namespace CustomControls.AldevanLib
 		{
 			Android.Net.Uri uri = data.Data;
 			// GetFilePathFromURI can return null, for example for a secondary storage volume or
-			// when there is no _data column.
-			Java.IO.File file = new Java.IO.File (GetFilePathFromURI(activity, uri));
+			// when there is no _data column, and then there is no file either.
+			string path = GetFilePathFromURI(activity, uri);
+			Java.IO.File file = (path != null) ? new Java.IO.File (path) : null;
 			return file;
 		}
 
@@ -299,22 +300,20 @@ namespace CustomControls.AldevanLib
 		public static string GetFileExtension(string fileName)
 		{
 			// Returns the text from the last dot onwards, dot included, for example "a.b.png"
-			// gives ".png". A name with no dot throws, because LastIndexOf returns -1.
-			return fileName.Substring (fileName.LastIndexOf ('.'));
+			// gives ".png". A name with no dot gives "".
+			return (fileName.LastIndexOf ('.') < 0) ? "" : fileName.Substring (fileName.LastIndexOf ('.'));
 		}
 
 		public static void CopyFile(Java.IO.File source, Java.IO.File destination)
 		{
 			FileChannel sourceChannel = new FileInputStream (source).Channel;
-			FileChannel destChannel = new FileOutputStream (destination).Channel;
+			FileChannel destChannel = null;
 			try
 			{
-				// Copies the whole file in one call; errors during the transfer are ignored, so
-				// the destination may end up incomplete.
+				destChannel = new FileOutputStream (destination).Channel;
+				// Copies the whole file in one call; an error during the transfer reaches the
+				// caller once both channels are closed.
 				sourceChannel.TransferTo (0, sourceChannel.Size (), destChannel);
-			}
-			catch (Exception)
-			{
 			}
 			finally
 			{
@@ -358,10 +357,15 @@ namespace CustomControls.AldevanLib
 				else if (IsURIDownloadsDocument(uri))
 				{
 					string id = DocumentsContract.GetDocumentId(uri);
-					// Here the document id is a number; long.Parse throws for ids that are not
-					// numbers.
+					// The document id is the row number, or on newer Android "raw:" and the file's
+					// path; an id of any other form gives no path.
+					if (id.StartsWith("raw:"))
+						return id.Substring(4);
+					long rowId;
+					if (!long.TryParse(id, out rowId))
+						return null;
 					Android.Net.Uri contentUri = ContentUris.WithAppendedId(
-						Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+						Android.Net.Uri.Parse("content://downloads/public_downloads"), rowId);
 
 					return GetURIDataColumn(context, contentUri, null, null);
 				}
@@ -387,14 +391,14 @@ namespace CustomControls.AldevanLib
 					}
 
 					// split[1] is the MediaStore row id. For types other than image, video or
-					// audio, contentUri stays null.
+					// audio, contentUri stays null and there is no path.
 					string selection = "_id=?";
 					string[] selectionArgs = new string[]
 					{
 						split[1]
 					};
 
-					return GetURIDataColumn(context, contentUri, selection, selectionArgs);
+					return (contentUri != null) ? GetURIDataColumn(context, contentUri, selection, selectionArgs) : null;
 				}
 			}
 			// MediaStore (and general)

@@ -12,7 +12,7 @@ namespace CustomControls.AldevanLib
     public class MovableViewUITouchListener : Java.Lang.Object, View.IOnTouchListener
     {
         private View Owner;
-        public float ClickThreshold = 0.01f;
+        public float ClickThreshold = 10f;
         private int deltaX = 0;
         private int deltaY = 0;
         private float clickStartX;
@@ -57,15 +57,15 @@ namespace CustomControls.AldevanLib
                     deltaX = X - p1.LeftMargin;
                     deltaY = Y - p1.TopMargin;
                 
-                    // View-local coordinates are used for click detection; ClickThreshold is in
-                    // pixels, so at 0.01 nearly any movement cancels the click.
-                    clickStartX = e.GetX();
-                    clickStartY = e.GetY();
+                    // Raw coordinates are used for click detection too, since a dragged view stays
+                    // under the finger; ClickThreshold is in pixels, so finger jitter is still a click.
+                    clickStartX = e.RawX;
+                    clickStartY = e.RawY;
                     break;
                 case MotionEventActions.Up: // Touch Up
 
-                    float currentX = e.GetX();
-                    float currentY = e.GetY();
+                    float currentX = e.RawX;
+                    float currentY = e.RawY;
 
 
                     if (IsAClick(clickStartX, currentX, clickStartY, currentY))
