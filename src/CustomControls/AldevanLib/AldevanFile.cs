@@ -301,7 +301,8 @@ namespace CustomControls.AldevanLib
 		{
 			// Returns the text from the last dot onwards, dot included, for example "a.b.png"
 			// gives ".png". A name with no dot gives "".
-			return (fileName.LastIndexOf ('.') < 0) ? "" : fileName.Substring (fileName.LastIndexOf ('.'));
+			int dot = fileName.LastIndexOf ('.');
+			return (dot < 0) ? "" : fileName.Substring (dot);
 		}
 
 		public static void CopyFile(Java.IO.File source, Java.IO.File destination)
