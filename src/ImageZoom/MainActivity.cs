@@ -62,9 +62,7 @@ namespace ImageZoom
 					CurrentBitmap = BitmapFactory.DecodeFile (file.AbsolutePath);
 					string bName = CustomControls.AldevanActivity.AldevanImageZoomActivity.SaveOriginalBitmapInLocalStorageAndGetName (this, CurrentBitmap);
 					var intent = new Intent (this, typeof(CustomControls.AldevanActivity.AldevanImageZoomActivity));
-					// The extra key must match the key the zoom activity reads, or it will not
-					// find the saved picture name.
-					intent.PutExtra ("AldevanImageZoomActivity_INTENT_BITMAP_KEY", bName);
+					intent.PutExtra (CustomControls.AldevanActivity.AldevanImageZoomActivity.INTENT_BITMAP_KEY, bName);
 					StartActivityForResult (intent, IMAGE_ZOOM_RESULT);
 				}
 			}
