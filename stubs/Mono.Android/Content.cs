@@ -38,6 +38,7 @@ namespace Android.Content
     {
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionView = "android.intent.action.VIEW";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
 
         internal readonly Type Component;
 

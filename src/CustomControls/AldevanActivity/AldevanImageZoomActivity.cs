@@ -21,7 +21,7 @@ namespace CustomControls.AldevanActivity
     /// carries the key, or an image passed in with a VIEW intent.
     /// </summary>
     [Activity(Label = "Image Zoom by Dalvalix LLC")]
-	[IntentFilter(new[] { "android.intent.action.VIEW" }, Categories = new[] { "android.intent.category.DEFAULT" }, DataMimeTypes = new[] { "image/*" })]
+	[IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault }, DataMimeTypes = new[] { "image/*" })]
     public class AldevanImageZoomActivity : Activity
     {
         public const string WORKSPACE_FOLDER = "NIZA_WKSP";
@@ -59,7 +59,7 @@ namespace CustomControls.AldevanActivity
                 }
 				else if (Intent.Action != null)
 				{
-					if (Intent.Action == "android.intent.action.VIEW")
+					if (Intent.Action == Intent.ActionView)
 					{
 						// If no file can be resolved this is null, and the screen opens empty.
 						File file = AldevanLib.AldevanFile.GetFileFromIntent(this, Intent);
