@@ -97,7 +97,7 @@ namespace CustomControls.AldevanFragments
                )
                )
             {
-                FrameLayout.LayoutParams parentLP = new FrameLayout.LayoutParams(-1, -1);
+                FrameLayout.LayoutParams parentLP = new FrameLayout.LayoutParams(FrameLayout.LayoutParams.MatchParent, FrameLayout.LayoutParams.MatchParent);
                 FrameLayout.LayoutParams theLP = new FrameLayout.LayoutParams((int)(ScaleFactor * CurrentBitmap.Width), (int)(ScaleFactor * CurrentBitmap.Height));
 
                 // Horizontal centring is done through the vertical scroll view's gravity and
@@ -127,7 +127,7 @@ namespace CustomControls.AldevanFragments
             else
             {
                 // Make the Vertical LP the same as Horizontal LP
-                FrameLayout.LayoutParams parentLP = new FrameLayout.LayoutParams(-1, -1);
+                FrameLayout.LayoutParams parentLP = new FrameLayout.LayoutParams(FrameLayout.LayoutParams.MatchParent, FrameLayout.LayoutParams.MatchParent);
                 Vertical_SV.LayoutParameters = parentLP;
 
                 // Change Image View Size
