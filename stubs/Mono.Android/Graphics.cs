@@ -93,10 +93,6 @@ namespace Android.Graphics
     /// </summary>
     public static class BitmapFactory
     {
-        public class Options : Java.Lang.Object
-        {
-        }
-
         public static Bitmap DecodeFile(string pathName)
         {
             return File.Exists(pathName) ? Wrap(SKBitmap.Decode(pathName)) : null;

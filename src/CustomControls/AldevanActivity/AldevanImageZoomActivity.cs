@@ -110,8 +110,7 @@ namespace CustomControls.AldevanActivity
 
             if (OriginalImage.Exists())
             {
-                Bitmap Result = BitmapFactory.DecodeFile(OriginalImage.AbsolutePath);
-                return Result;
+                return BitmapFactory.DecodeFile(OriginalImage.AbsolutePath);
             }
 
             return null;

@@ -352,12 +352,9 @@ namespace CustomControls.AldevanFragments
                             DiffOfWidth = 0;
                     }
 
-                    float CurrentX = 0.0f;
-                    float CurrentY = 0.0f;
-
                     // Translate
-                    CurrentX = (Owner.Horizontal_SV.ScrollX - DiffOfWidth + Owner.ScaleFocus.X) / Owner.ScaleFactor;
-                    CurrentY = (Owner.Vertical_SV.ScrollY - DiffOfHeight + Owner.ScaleFocus.Y) / Owner.ScaleFactor;
+                    float CurrentX = (Owner.Horizontal_SV.ScrollX - DiffOfWidth + Owner.ScaleFocus.X) / Owner.ScaleFactor;
+                    float CurrentY = (Owner.Vertical_SV.ScrollY - DiffOfHeight + Owner.ScaleFocus.Y) / Owner.ScaleFactor;
 
                     // Clamped to the bitmap bounds, so a focus in the margin anchors to the
                     // nearest edge.

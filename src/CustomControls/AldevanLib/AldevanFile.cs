@@ -163,26 +163,19 @@ namespace CustomControls.AldevanLib
 		}
 		public static Bitmap GetBitmapFromFile(string filePath)
 		{
-			BitmapFactory.Options options = new BitmapFactory.Options();
-
-			Bitmap img = BitmapFactory.DecodeFile(filePath);
-			return img;
+			return BitmapFactory.DecodeFile(filePath);
 		}
 		public static Bitmap GetBitmapFromFile(Java.IO.File file)
 		{
-			BitmapFactory.Options options = new BitmapFactory.Options();
-			Bitmap img = BitmapFactory.DecodeFile(file.AbsolutePath);
-			return img;
+			return BitmapFactory.DecodeFile(file.AbsolutePath);
 		}
 
 		public static Bitmap GetBitmapFromIntent(Activity activity, Intent data)
 		{
-			Bundle bundle = data.Extras;
+			System.IO.Stream imageStream = activity.ContentResolver.OpenInputStream(data.Data);
 
-			System.IO.Stream imageStream2 = activity.ContentResolver.OpenInputStream(data.Data);
-
-			Bitmap bitmap = BitmapFactory.DecodeStream (imageStream2);
-			imageStream2.Dispose ();
+			Bitmap bitmap = BitmapFactory.DecodeStream (imageStream);
+			imageStream.Dispose ();
 			return bitmap;
 		}
 
@@ -209,7 +202,6 @@ namespace CustomControls.AldevanLib
 			Android.Net.Uri uri = data.Data;
 			string s = uri.ToString ();
 			Java.IO.File originalFile = new Java.IO.File (s);
-			string path = originalFile.AbsolutePath;
 
 			string displayName = null;
 			if (s.StartsWith ("content://"))
@@ -241,8 +233,7 @@ namespace CustomControls.AldevanLib
 			// GetFilePathFromURI can return null, for example for a secondary storage volume or
 			// when there is no _data column, and then there is no file either.
 			string path = GetFilePathFromURI(activity, uri);
-			Java.IO.File file = (path != null) ? new Java.IO.File (path) : null;
-			return file;
+			return (path != null) ? new Java.IO.File (path) : null;
 		}
 
 		public static Java.IO.File GetExternalStorageFolder()
@@ -293,8 +284,7 @@ namespace CustomControls.AldevanLib
 		}
 		public static System.IO.Stream GetFileStream(Java.IO.File file, System.IO.FileMode mode, System.IO.FileAccess access)
 		{
-			System.IO.FileStream stream = new System.IO.FileStream (file.AbsolutePath, mode, access);
-			return stream;
+			return new System.IO.FileStream (file.AbsolutePath, mode, access);
 		}
 
 		public static string GetFileExtension(string fileName)

@@ -64,11 +64,7 @@ namespace CustomControls.AldevanLib
                     break;
                 case MotionEventActions.Up: // Touch Up
 
-                    float currentX = e.RawX;
-                    float currentY = e.RawY;
-
-
-                    if (IsAClick(clickStartX, currentX, clickStartY, currentY))
+                    if (IsAClick(clickStartX, e.RawX, clickStartY, e.RawY))
                     {
 						ClickHandler?.Invoke(this, v);
                     }
